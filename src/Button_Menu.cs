@@ -26,6 +26,7 @@ public class Button_Menu : MonoBehaviour
     }
 
     public void OnPressButtonSolo(){
+        StartCoroutine("Scenetrans4");
     }
  
     public void OnPressRetourMenu(){
@@ -46,6 +47,13 @@ public class Button_Menu : MonoBehaviour
        GameObject end =  Instantiate(transAnimEnd);
        yield return new WaitForSeconds(1.5f);
        SceneManager.LoadScene("Menu");
+    }
+    IEnumerator Scenetrans4(){
+       GameObject end =  Instantiate(transAnimEnd);
+       yield return new WaitForSeconds(1.5f);
+       PhotonNetwork.offlineMode = true;
+       PhotonNetwork.CreateRoom("Solo");
+       PhotonNetwork.LoadLevel("Hub");
     }
 
     IEnumerator Starttrans(){

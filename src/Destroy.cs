@@ -16,6 +16,6 @@ public class Destroy : MonoBehaviour
     }
     IEnumerator destroy(){
         yield return new WaitForSeconds(destroytime);
-        Destroy(this);
+        Destroy(gameObject);
     }
 }

@@ -155,7 +155,7 @@ public class Hub : MonoBehaviour
         GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateFirstTime",PhotonTargets.Others, currentTime );
+            p.GetComponent<PlayerScript>().view.RPC("UpdateTime",PhotonTargets.Others, currentTime );
         }
         PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
         PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);

@@ -358,6 +358,7 @@ public class PlayerScript : MonoBehaviour
            GameObject instantiatedPortal = PhotonNetwork.Instantiate("Portal", new Vector3((x1 + x2) / 2, (y1 + y2) / 2 + 10, 0f), Quaternion.identity, 0);
            instantiatedPortal.GetComponent<PortalScript>().x = -10.78546f;
            instantiatedPortal.GetComponent<PortalScript>().y = 11.05012f;
+           GameObject.Find("HubManager").GetComponent<Hub>().Level2_3_completed();
             return true;
         }
         return false;

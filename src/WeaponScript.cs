@@ -49,7 +49,7 @@ using UnityEngine.UI;
                 touchspace.z = 20f;
                 Vector2 weapon_position = cam.ScreenToWorldPoint(touchspace);
                 //Direction
-                float angle = Mathf.Atan2(weapon_position.y - transform.localPosition.y, weapon_position.x - transform.localPosition.x);
+                float angle = Mathf.Atan2(weapon_position.y - transform.position.y, weapon_position.x - transform.position.x);
                 float rotate = Mathf.Rad2Deg * angle;
                 Vector3 look = new Vector3(0.0417f ,0.1277f, 0f);
                 Vector3 look2 = new Vector3(-0.0417f, 0.1277f, 0f);                            
