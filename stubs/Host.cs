@@ -97,8 +97,7 @@ namespace StandIn
                 else if (r.wake <= step) Advance(r);
             }
             step++;
-            foreach (var o in doomed.ToList()) Kill(o);
-            doomed.Clear();
+            Sweep();
             while (loads.Count > 0)
             {
                 var (name, loaded) = loads.Dequeue();
@@ -108,6 +107,13 @@ namespace StandIn
                 Built(() => scenes[name]());
                 loaded?.Invoke();
             }
+            Sweep();
+        }
+
+        static void Sweep()
+        {
+            foreach (var o in doomed.ToList()) Kill(o);
+            doomed.Clear();
         }
 
         static bool Alive(Component c) { return !c.destroyed && c.gameObject.activeInHierarchy; }

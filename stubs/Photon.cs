@@ -88,7 +88,7 @@ public static class PhotonNetwork
     public static PhotonPlayer player { get; private set; } = new PhotonPlayer();
     public static RoomInfo room { get; private set; }
     static bool connected, inLobby;
-    static readonly List<(string name, object[] args)> callbacks = new List<(string, object[])>();
+    static readonly List<(string name, object[] args)> callbacks = new List<(string, object[])>(), later = new List<(string, object[])>();
 
     public static string playerName { get { return player.NickName; } set { player.NickName = value; } }
     public static PhotonPlayer[] playerList { get { return room == null ? new PhotonPlayer[0] : room.players.ToArray(); } }
@@ -98,7 +98,7 @@ public static class PhotonNetwork
     {
         connected = true;
         Callback("OnConnectedToPhoton");
-        Callback("OnConnectedToMaster");
+        later.Add(("OnConnectedToMaster", new object[0]));
         return true;
     }
 
@@ -192,12 +192,15 @@ public static class PhotonNetwork
         if (inLobby) Callback("OnReceivedRoomListUpdate");
     }
 
-    // Callbacks reach every script on an active object, a step after what caused them.
+    // Callbacks reach every script on an active object, a step after what caused them (the master
+    // server answers a step after the connection).
     internal static void Deliver()
     {
         if (!isMessageQueueRunning) return;
         var due = callbacks.ToList();
         callbacks.Clear();
+        callbacks.AddRange(later);
+        later.Clear();
         foreach (var (name, args) in due)
             foreach (var b in Host.Objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()) Host.Send(b, name, args);
     }
@@ -219,6 +222,7 @@ public static class PhotonNetwork
         player = new PhotonPlayer();
         room = null;
         callbacks.Clear();
+        later.Clear();
         PhotonServer.rooms.Clear();
     }
 }

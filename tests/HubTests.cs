@@ -79,6 +79,10 @@ public class HubTests : Play
         Assert.Equal(x + 1.1f, body.transform.position.x, 2);
         Do("release Space", "release RightArrow", "wait 1");
         Assert.Equal(0.756f, Player.fillmana, 3);
+        Player.fillmana = 0.1f;
+        x = body.transform.position.x;
+        Do("press Space", "press RightArrow", "wait 0.02");
+        Assert.Equal(x + 0.1f, body.transform.position.x, 2);
     }
 
     [Fact]

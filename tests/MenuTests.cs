@@ -90,6 +90,8 @@ public class MenuTests : Play
         Assert.StartsWith("Player", Find("playername").GetComponent<InputField>().text);
         Assert.Equal("Myroom", Find("roomname").GetComponent<InputField>().text);
         Do("wait 0.02");
+        Assert.Equal("Status : En cours de connection", TextOf("txtPhoton"));
+        Do("wait 0.02");
         Assert.Equal("Status : Connecte au Maitre", TextOf("txtPhoton"));
         Do("wait 0.02");
         Assert.Equal("Status : Connecte", TextOf("txtPhoton"));
@@ -104,6 +106,16 @@ public class MenuTests : Play
         Assert.Equal(2, PhotonNetwork.room.PlayerCount);
         Assert.Equal("Ann", PhotonNetwork.playerName);
         Assert.False(PhotonNetwork.isMasterClient);
+    }
+
+    [Fact]
+    public void OnlyTheMasterClientDropsLoot()
+    {
+        Do("load Menu-Multiplayer", "room Open 1 4", "wait 0.1", "type roomname Open", "click Valider", "wait 0.1");
+        Spawn("WombieQuiCour", 5f).GetComponent<ZombieScript>().health = 0;
+        Do("wait 1.1");
+        Assert.Equal(0, Count("WombieQuiCour"));
+        Assert.Equal(0, Count("Coin") + Count("HealingPotion"));
     }
 
     [Fact]
