@@ -120,9 +120,11 @@ public static class PhotonNetwork
             Debug.LogError("JoinOrCreateRoom failed: not connected, or already in a room");
             return false;
         }
-        var joining = new RoomInfo { Name = roomName, MaxPlayers = roomOptions.MaxPlayers, IsVisible = roomOptions.IsVisible };
-        if (!offlineMode && !PhotonServer.rooms.TryGetValue(roomName, out joining))
-            joining = PhotonServer.rooms[roomName] = new RoomInfo { Name = roomName, MaxPlayers = roomOptions.MaxPlayers, IsVisible = roomOptions.IsVisible };
+        if (offlineMode || !PhotonServer.rooms.TryGetValue(roomName, out RoomInfo joining))
+        {
+            joining = new RoomInfo { Name = roomName, MaxPlayers = roomOptions.MaxPlayers, IsVisible = roomOptions.IsVisible };
+            if (!offlineMode) PhotonServer.rooms[roomName] = joining;
+        }
         if (joining.MaxPlayers > 0 && joining.PlayerCount >= joining.MaxPlayers)
         {
             Callback("OnPhotonJoinedRoomFailed", new object[] { (short)32765, "Game full" });
@@ -243,11 +245,18 @@ static class PhotonServer
     {
         var room = PhotonNetwork.room;
         if (room == null) { Debug.LogError("Not in a room"); return; }
-        var other = join ? null : room.players.LastOrDefault(p => p != PhotonNetwork.player);
-        if (join && room.MaxPlayers > 0 && room.PlayerCount >= room.MaxPlayers) { Debug.LogError("The room is full"); return; }
-        if (join) other = room.Add(new PhotonPlayer { NickName = "Player" + (room.lastId + 1) });
-        else if (other == null) { Debug.LogError("No other player in the room"); return; }
-        else room.players.Remove(other);
+        PhotonPlayer other;
+        if (join)
+        {
+            if (room.MaxPlayers > 0 && room.PlayerCount >= room.MaxPlayers) { Debug.LogError("The room is full"); return; }
+            other = room.Add(new PhotonPlayer { NickName = "Player" + (room.lastId + 1) });
+        }
+        else
+        {
+            other = room.players.LastOrDefault(p => p != PhotonNetwork.player);
+            if (other == null) { Debug.LogError("No other player in the room"); return; }
+            room.players.Remove(other);
+        }
         PhotonNetwork.Callback(join ? "OnPhotonPlayerConnected" : "OnPhotonPlayerDisconnected", other);
     }
 }
