@@ -37,7 +37,7 @@ namespace StandIn
         }
 
         /// <summary>The living objects in the scene that are active, in the order they were made.</summary>
-        public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed && g.activeInHierarchy).ToList(); } }
+        public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed && g.activeInHierarchy); } }
 
         public static void Reset()
         {
