@@ -37,8 +37,8 @@ public class ChestScript : MonoBehaviour
                 StartCoroutine("SpawnObjectCorotine");
 
                 StartCoroutine("DestroyCorotine");
+                oppened = true;
             }
-            oppened = true;
         }
     }
     IEnumerator SpawnObjectCorotine(){

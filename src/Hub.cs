@@ -340,21 +340,6 @@ public class Hub : MonoBehaviour
         PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
         PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
         PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
-        yield return new WaitForSeconds(5);
-        currentTime = currentTime - 5f;
-        foreach (GameObject p in players)
-        {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
-        }
-        minutes = (int)currentTime / 60;
-        m = minutes.ToString();
-        Seconds = (int)currentTime % 60;
-        s = Seconds.ToString();
-        txtReady.text = "Survive\n" + m + ":" + s;
-
-        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
-        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
-        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
 
         if (currentTime <= 0f)
         {

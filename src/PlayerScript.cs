@@ -72,7 +72,7 @@ public class PlayerScript : MonoBehaviour
         paneldeadtxt = GameObject.Find("DeadPanel");
         if (view.isMine)
         {
-            goldtxt.GetComponent<Text>().text = "O Gold";
+            goldtxt.GetComponent<Text>().text = "0 Gold";
         }
         mana = GameObject.Find("Mana");
     }

@@ -55,11 +55,6 @@ public class SquidIA : MonoBehaviour
         {
         view.RPC("MortRPC",PhotonTargets.All);
         }
-        else
-        {
-        transform.position = Vector2.MoveTowards(transform.position, target.position, speed * Time.deltaTime);
-       
-        }
     }
 
     IEnumerator Mort()

@@ -134,11 +134,14 @@ public class CombatTests : Play
     {
         var squid = Spawn("Squid", 10f).GetComponent<SquidIA>();
         Do("wait 1");
-        Assert.Equal(7f, squid.transform.position.x - Find("Player").transform.position.x, 1);
-        Teleport(squid.transform.position.x - 2f, squid.transform.position.y);
+        Assert.Equal(8.5f, squid.transform.position.x - Find("Player").transform.position.x, 1);
+        Teleport(squid.transform.position.x - 4.5f, squid.transform.position.y);
         Vector3 held = squid.transform.position;
         Do("wait 0.5");
         Assert.Equal(held.x, squid.transform.position.x, 2);
+        Teleport(held.x - 1.5f, held.y);
+        Do("wait 0.5");
+        Assert.Equal(held.x + 0.75f, squid.transform.position.x, 1);
         Do("wait 1");
         Assert.Equal(80f, Player.Actual_health);
         Teleport(-40f, 11f);
@@ -180,9 +183,13 @@ public class CombatTests : Play
     }
 
     [Fact]
-    public void ChestOpensOnceDropsItsLootAndVanishes()
+    public void ChestHitByAShotStillOpensOnThePlayersTouchDropsItsLootAndVanishes()
     {
-        var chest = Spawn("Chest");
+        var chest = Spawn("Chest", 5f);
+        PhotonNetwork.Instantiate("Shot", chest.transform.position, Quaternion.identity, 0);
+        Do("wait 0.04");
+        Assert.Equal(0f, chest.GetComponent<Animator>().GetFloat("opened"));
+        Teleport(chest.transform.position.x, chest.transform.position.y);
         Do("wait 0.04");
         Assert.Equal(1f, chest.GetComponent<Animator>().GetFloat("opened"));
         Teleport(100f, 100f);
@@ -198,6 +205,7 @@ public class CombatTests : Play
     [Fact]
     public void CoinsFlyToThePlayerForTwentyGold()
     {
+        Assert.Equal("0 Gold", Find("Argent").GetComponent<Text>().text);
         var coin = Spawn("Coin", 0.8f);
         Do("wait 0.1");
         Assert.Equal("20 Gold", Find("Argent").GetComponent<Text>().text);

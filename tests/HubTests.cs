@@ -47,9 +47,13 @@ public class HubTests : Play
         Assert.Equal("Survive\n0:55", TextOf("txtReady"));
         Assert.Equal(6, Count("WombieQuiCour"));
         Assert.DoesNotContain("[PunRPC]", log.ToString());
-        Do("wait 56");
+        Do("wait 54.9");
         Assert.Null(Find("poulpe"));
-        Do("wait 4");
+        Do("wait 0.2");
+        Assert.NotNull(Find("poulpe"));
+        Assert.Equal("Survive\n0:0", TextOf("txtReady"));
+        Do("wait 5");
+        Assert.Equal("Survive\n0:0", TextOf("txtReady"));
         Find("poulpe").GetComponent<Boss>().health = 0;
         KillAll("Zombie");
         Assert.Equal("Level 1 complete", TextOf("txtReady"));
@@ -138,7 +142,7 @@ public class HubTests : Play
         Do("wait 0.04");
         Assert.Equal(4, Count("WombieQuiCour"));
         KillAll("Zombie");
-        Assert.True(Count("Chest") == 1 || Player.gold_amount > 0);
+        Assert.Equal(1, Count("Chest"));
         Teleport(221f, 225f);
         Do("wait 0.04");
         Assert.Equal(8, Count("WombieQuiCour"));
