@@ -24,18 +24,20 @@ public class Boss : MonoBehaviour
         MaxHp = health;
         view = GetComponent<PhotonView>();
         hub = GameObject.Find("HubManager");
-        StartCoroutine("Phase1");
+        if(view.isMine){
+            StartCoroutine("Phase1");
+        }
     }
 
     // Update is called once per frame
     void Update(){
-        if(!Phase2is && health <= MaxHp * 0.75){
+        if(view.isMine && !Phase2is && health <= MaxHp * 0.75){
             Debug.Log("Phase2");
             Phase2is = true;
             StartCoroutine("Phase2");
         }
 
-        if(!Phase3is && health <= MaxHp * 0.5){
+        if(view.isMine && !Phase3is && health <= MaxHp * 0.5){
             Debug.Log("Phase3");
             Phase3is = true;
             StartCoroutine("Phase3");

@@ -12,7 +12,7 @@ public class ChestScript : MonoBehaviour
     private PhotonView view;
     private Animator anim;
     // Start is called before the first frame update
-    void Start()
+    void Awake()
     {
         transform = GetComponent<Transform>();
         x = transform.position.x;
@@ -34,7 +34,7 @@ public class ChestScript : MonoBehaviour
                 GetComponent<BoxCollider2D>().enabled = false;
 
                 anim.SetFloat("opened", 1);
-                StartCoroutine("SpawnObjectCorotine");
+                if (PhotonNetwork.isMasterClient) StartCoroutine("SpawnObjectCorotine");
 
                 StartCoroutine("DestroyCorotine");
                 oppened = true;

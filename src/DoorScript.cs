@@ -23,7 +23,7 @@ public class DoorScript : MonoBehaviour
     void OnCollisionEnter2D(Collision2D other){
         PlayerScript playscript = other.collider.GetComponent<PlayerScript>();
         GameObject[] Joueur = GameObject.FindGameObjectsWithTag("Player");
-        if (playscript.key == true){
+        if (playscript != null && playscript.key == true){
             view.RPC("Destroy", PhotonTargets.All);
 
             foreach (var joueur in Joueur){

@@ -90,11 +90,11 @@ public class Hub : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collider)
     {
-        i = i + 1;
+        if (collider.tag == "Player") { i = i + 1; }
         if (InHub == true)
         {
             txtReady.text = "[" + i + "/" + PhotonNetwork.room.PlayerCount + "]";
-            if (i == PhotonNetwork.room.PlayerCount)
+            if (i == PhotonNetwork.room.PlayerCount && PhotonNetwork.isMasterClient)
             {
                 StartLevel1();
             }
@@ -104,7 +104,7 @@ public class Hub : MonoBehaviour
     }
     void OnTriggerExit2D(Collider2D collider)
     {
-        i = i - 1;
+        if (collider.tag == "Player") { i = i - 1; }
         if (InHub == true)
         {
             txtReady.text = "[" + i + "/" + PhotonNetwork.room.PlayerCount + "]";
@@ -155,7 +155,7 @@ public class Hub : MonoBehaviour
         GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime",PhotonTargets.Others, currentTime );
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime",PhotonTargets.Others, currentTime );
         }
         PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
         PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
@@ -164,7 +164,7 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         int minutes = (int)currentTime / 60;
         string m = minutes.ToString();
@@ -179,37 +179,7 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
-        }
-        minutes = (int)currentTime / 60;
-        m = minutes.ToString();
-        Seconds = (int)currentTime % 60;
-        s = Seconds.ToString();
-        txtReady.text = "Survive\n" + m + ":" + s;
-
-        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
-        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
-        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
-        yield return new WaitForSeconds(5);
-        foreach (GameObject p in players)
-        {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
-        }
-        currentTime = currentTime - 5f;
-        minutes = (int)currentTime / 60;
-        m = minutes.ToString();
-        Seconds = (int)currentTime % 60;
-        s = Seconds.ToString();
-        txtReady.text = "Survive\n" + m + ":" + s;
-
-        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
-        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
-        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
-        yield return new WaitForSeconds(5);
-        currentTime = currentTime - 5f;
-        foreach (GameObject p in players)
-        {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         minutes = (int)currentTime / 60;
         m = minutes.ToString();
@@ -224,7 +194,7 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         minutes = (int)currentTime / 60;
         m = minutes.ToString();
@@ -239,7 +209,7 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         minutes = (int)currentTime / 60;
         m = minutes.ToString();
@@ -254,7 +224,7 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         minutes = (int)currentTime / 60;
         m = minutes.ToString();
@@ -269,7 +239,7 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         minutes = (int)currentTime / 60;
         m = minutes.ToString();
@@ -284,7 +254,7 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         minutes = (int)currentTime / 60;
         m = minutes.ToString();
@@ -299,7 +269,7 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         minutes = (int)currentTime / 60;
         m = minutes.ToString();
@@ -314,7 +284,7 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         minutes = (int)currentTime / 60;
         m = minutes.ToString();
@@ -329,7 +299,37 @@ public class Hub : MonoBehaviour
         currentTime = currentTime - 5f;
         foreach (GameObject p in players)
         {
-            p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+        }
+        minutes = (int)currentTime / 60;
+        m = minutes.ToString();
+        Seconds = (int)currentTime % 60;
+        s = Seconds.ToString();
+        txtReady.text = "Survive\n" + m + ":" + s;
+
+        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
+        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
+        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
+        yield return new WaitForSeconds(5);
+        currentTime = currentTime - 5f;
+        foreach (GameObject p in players)
+        {
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
+        }
+        minutes = (int)currentTime / 60;
+        m = minutes.ToString();
+        Seconds = (int)currentTime % 60;
+        s = Seconds.ToString();
+        txtReady.text = "Survive\n" + m + ":" + s;
+
+        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
+        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
+        PhotonNetwork.Instantiate("WombieQuiCour", new Vector3(-14f, 183f, 0f), Quaternion.identity, 0);
+        yield return new WaitForSeconds(5);
+        currentTime = currentTime - 5f;
+        foreach (GameObject p in players)
+        {
+            if (p != null) p.GetComponent<PlayerScript>().view.RPC("UpdateTime", PhotonTargets.Others, currentTime);
         }
         minutes = (int)currentTime / 60;
         m = minutes.ToString();

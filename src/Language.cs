@@ -45,9 +45,9 @@ public class Language : MonoBehaviour
         {
             Destroy(gameObject);
         }
-        if(Isplaying == false)
+        if(test.audio.isPlaying == false)
         {
-            audio.Play();
+            test.audio.Play();
             Isplaying = true;
         }
         
@@ -87,6 +87,7 @@ public class Language : MonoBehaviour
                 return_button_text.text = "Retour menu";
                 dp.ClearOptions();
                 dp.AddOptions(language10);
+                dp.SetValueWithoutNotify(index);
             }
             if(scene.name == "Menu")
             {
@@ -115,6 +116,7 @@ public class Language : MonoBehaviour
                 return_button_text.text = "Return to menu";
                 dp.ClearOptions();
                 dp.AddOptions(language10);
+                dp.SetValueWithoutNotify(index);
             }
             if (scene.name == "Menu")
             {

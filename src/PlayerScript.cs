@@ -120,17 +120,18 @@ public class PlayerScript : MonoBehaviour
             }
 
 
+            float dash = Dash(canIDash);
             if(boutonpressed == 2)
             {
-            transform.Translate(Vector2.right * diago * speed * Time.fixedDeltaTime * horiInput * Dash(canIDash));
+            transform.Translate(Vector2.right * diago * speed * Time.fixedDeltaTime * horiInput * dash);
 
-            transform.Translate(Vector2.up * diago * speed * Time.fixedDeltaTime * vertInput* Dash(canIDash));
+            transform.Translate(Vector2.up * diago * speed * Time.fixedDeltaTime * vertInput* dash);
             }
             else
             {
-            transform.Translate(Vector2.right * speed * Time.fixedDeltaTime * horiInput* Dash(canIDash));
+            transform.Translate(Vector2.right * speed * Time.fixedDeltaTime * horiInput* dash);
 
-            transform.Translate(Vector2.up * speed * Time.fixedDeltaTime * vertInput* Dash(canIDash));
+            transform.Translate(Vector2.up * speed * Time.fixedDeltaTime * vertInput* dash);
             }
 
             boutonpressed = 0;

@@ -22,7 +22,7 @@ public class PortalScript : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collider)
     {
-        if(collider.tag == "Player")
+        if(collider.tag == "Player" && GetComponent<PhotonView>().isMine)
         {
             Vector3 whereToTp = new Vector3(x,y,z);
             GameObject[] player_array = GameObject.FindGameObjectsWithTag("Player");

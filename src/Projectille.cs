@@ -11,14 +11,14 @@ public class Projectille : MonoBehaviour
         player = GameObject.FindGameObjectWithTag("Player").transform;
         target = new Vector2(player.position.x, player.position.y);
         view = GetComponent<PhotonView>();
-        
+        StartCoroutine("Destroy1sec");
     }
 
     // Update is called once per frame
     void Update()
     {
+        if (player == null) { player = GameObject.FindGameObjectWithTag("Player").transform; }
         transform.position = Vector2.MoveTowards(transform.position, player.position, speed * Time.deltaTime);
-        StartCoroutine("Destroy1sec");
     }
    
 

@@ -51,7 +51,7 @@ public class Pun : MonoBehaviour
         txtPhoton.text = "Status : Connecte";
     }
 
-    void OnPhotonJoinedRoomFailed()
+    void OnPhotonJoinRoomFailed()
     {
         txtPhoton.color = Color.red;
         txtPhoton.text = "Status : Echec";

@@ -36,7 +36,7 @@ public class SKinMerchant : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D colllider)
     {
-        if (colllider.gameObject.GetComponent<PlayerScript>().view.isMine)
+        if (colllider.tag == "Player" && colllider.gameObject.GetComponent<PlayerScript>().view.isMine)
         {
             if (Input.GetKey(KeyCode.E))
             {
@@ -51,7 +51,7 @@ public class SKinMerchant : MonoBehaviour
 
     void OnTriggerExit2D( Collider2D colllider)
     {
-        if (colllider.gameObject.GetComponent<PlayerScript>().view.isMine)
+        if (colllider.tag == "Player" && colllider.gameObject.GetComponent<PlayerScript>().view.isMine)
         {         
                 player = colllider.gameObject;
                 txtE.SetActive(false);
@@ -63,7 +63,7 @@ public class SKinMerchant : MonoBehaviour
     void OnTriggerEnter2D( Collider2D colllider)
     {
 
-        if (colllider.gameObject.GetComponent<PlayerScript>().view.isMine)
+        if (colllider.tag == "Player" && colllider.gameObject.GetComponent<PlayerScript>().view.isMine)
         {
             Debug.Log("xptdr");
             player = colllider.gameObject;

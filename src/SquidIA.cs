@@ -16,6 +16,7 @@ public class SquidIA : MonoBehaviour
     float timeBtwShots;
     public float startTimeBtwShots;
     public GameObject projectille;
+    bool dying;
     // Start is called before the first frame update
     void Start()
     {
@@ -29,6 +30,7 @@ public class SquidIA : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        if (target == null) { target = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>(); }
         if (Vector2.Distance(transform.position, target.position) > stoppingDistance)
         {
             transform.position = Vector2.MoveTowards(transform.position, target.position, speed * Time.deltaTime);
@@ -44,15 +46,16 @@ public class SquidIA : MonoBehaviour
 
         if(timeBtwShots <= 0)
         {
-            PhotonNetwork.Instantiate(projectille.name, transform.position, Quaternion.identity, 0);
+            if (view.isMine) { PhotonNetwork.Instantiate(projectille.name, transform.position, Quaternion.identity, 0); }
             timeBtwShots = startTimeBtwShots;
         }
         else
         {
             timeBtwShots -= Time.deltaTime;
         }
-        if (health <= 0)
+        if (health <= 0 && view.isMine && !dying)
         {
+        dying = true;
         view.RPC("MortRPC",PhotonTargets.All);
         }
     }
@@ -77,7 +80,10 @@ public class SquidIA : MonoBehaviour
             }
         }
         Drop = true;
-        PhotonNetwork.Destroy(gameObject);
+        if (view.isMine)
+        {
+            PhotonNetwork.Destroy(gameObject);
+        }
         PlayerScript player_Script = target.GetComponent<PlayerScript>();
 
     }

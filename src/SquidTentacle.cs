@@ -27,7 +27,10 @@ public class SquidTentacle : MonoBehaviour
         yield return new WaitForSeconds(1);
         GetComponent<Collider2D>().enabled = true;
         yield return new WaitForSeconds(1);
-        view.RPC("Destroy",PhotonTargets.All);
+        if (view.isMine)
+        {
+            view.RPC("Destroy",PhotonTargets.All);
+        }
     }
 
     private void OnTriggerEnter2D(Collider2D other)

@@ -1,8 +1,8 @@
 /*
  * Drives a zombie that walks toward a player, hurts players it touches and dies once its health
- * reaches zero. Every fixed step it re-picks its target, then either moves or broadcasts MortRPC.
- * MortRPC starts the death animation, and the Mort coroutine waits a second, lets the master
- * client drop loot and destroys the zombie over the network.
+ * reaches zero. Every fixed step it re-picks its target, then either moves or, once, has its owner
+ * broadcast MortRPC. MortRPC starts the death animation, and the Mort coroutine waits a second,
+ * lets the master client drop loot and has the owner destroy the zombie over the network.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -20,6 +20,7 @@ public class ZombieScript : MonoBehaviour
     Transform target;
     Animator anim;
     float distance;
+    bool dying;
     
     void Awake()
     {
@@ -36,10 +37,11 @@ public class ZombieScript : MonoBehaviour
             Transform player = players.GetComponent<Transform>();
             float distance2 = Vector2.Distance(transform.position, player.position);
             // While the current target is alive, a player replaces it only when closer than the
-            // stored distance. If the target is dead, the player being looked at takes over
+            // target is now. If the target is dead or gone, the player being looked at takes over
             // straight away.
-            if (target.gameObject.GetComponent<PlayerScript>().is_alive)
+            if (target != null && target.gameObject.GetComponent<PlayerScript>().is_alive)
             {
+                distance = Vector2.Distance(transform.position, target.position);
                 if(distance2 < distance)
                 {
                     target = player;
@@ -57,8 +59,12 @@ public class ZombieScript : MonoBehaviour
 
         if (health <= 0)
         {
-            // Sent to all clients so everyone plays the death animation and runs Mort.
-            view.RPC("MortRPC", PhotonTargets.All);
+            // Sent once, by the owner, to all clients so everyone plays the death animation and runs Mort.
+            if (view.isMine && !dying)
+            {
+                dying = true;
+                view.RPC("MortRPC", PhotonTargets.All);
+            }
         }
         else
         {
@@ -84,7 +90,10 @@ public class ZombieScript : MonoBehaviour
                 }
             }
             Drop = true;
-            PhotonNetwork.Destroy(gameObject);
+            if (view.isMine)
+            {
+                PhotonNetwork.Destroy(gameObject);
+            }
             PlayerScript player = target.GetComponent<PlayerScript>();
 
 
@@ -100,7 +109,7 @@ public class ZombieScript : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.tag == "Player")
+        if (other.tag == "Player" && health > 0)
         {
             PlayerScript player = other.GetComponent<PlayerScript>();
             // Each contact takes 20 health, then the bar is redrawn with the new value.

@@ -127,7 +127,7 @@ public static class PhotonNetwork
         }
         if (joining.MaxPlayers > 0 && joining.PlayerCount >= joining.MaxPlayers)
         {
-            Callback("OnPhotonJoinedRoomFailed", new object[] { (short)32765, "Game full" });
+            Callback("OnPhotonJoinRoomFailed", new object[] { (short)32765, "Game full" });
             return true;
         }
         room = joining;

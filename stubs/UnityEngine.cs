@@ -71,7 +71,12 @@ namespace UnityEngine
             return component;
         }
 
-        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        // As in Unity, a destroyed object throws when a script still reaches into it.
+        public T GetComponent<T>()
+        {
+            if (destroyed) throw new MissingReferenceException("The GameObject " + name + " has been destroyed, but a script still reaches into it");
+            return components.OfType<T>().FirstOrDefault();
+        }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public T GetComponentInChildren<T>()
@@ -122,6 +127,11 @@ namespace UnityEngine
         }
 
         public void StartCoroutine(IEnumerator routine) { Host.StartCoroutine(this, routine); }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class WaitForSeconds

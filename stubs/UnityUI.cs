@@ -38,6 +38,7 @@ namespace UnityEngine.UI
         public int value;
         public List<OptionData> options = new List<OptionData>();
         public void ClearOptions() { options.Clear(); }
+        public void SetValueWithoutNotify(int input) { value = input; }
         public void AddOptions(List<string> options) { this.options.AddRange(options.Select(o => new OptionData { text = o })); }
     }
 

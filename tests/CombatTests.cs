@@ -117,16 +117,26 @@ public class CombatTests : Play
     }
 
     [Fact]
-    public void ZombieTurnsToAnotherPlayerWhenItsTargetDies()
+    public void ZombieTurnsToAnotherPlayerWhenItsTargetDiesGoesOrRunsOff()
     {
-        var other = Spawn("Player", 20f);
+        var other = Spawn("Player", 12f);
         var zombie = Spawn("WombieQuiCour", 4f);
         Do("wait 0.1");
         float toOther = Vector2.Distance(zombie.transform.position, other.transform.position);
-        Assert.True(toOther > 16f);
         Player.is_alive = false;
-        Do("wait 1");
-        Assert.True(Vector2.Distance(zombie.transform.position, other.transform.position) < toOther - 1.5f);
+        Do("wait 3");
+        Assert.Equal(toOther - 6f, Vector2.Distance(zombie.transform.position, other.transform.position), 1);
+        PhotonNetwork.Destroy(other);
+        Player.is_alive = true;
+        float toPlayer = Vector2.Distance(zombie.transform.position, Find("Player").transform.position);
+        Do("wait 0.5");
+        Assert.True(Vector2.Distance(zombie.transform.position, Find("Player").transform.position) < toPlayer - 0.8f);
+        Do("wait 3");
+        Spawn("Player", 6f);
+        Teleport(Find("Player").transform.position.x - 30f, Find("Player").transform.position.y);
+        float x = zombie.transform.position.x;
+        Do("wait 0.5");
+        Assert.Equal(x + 1f, zombie.transform.position.x, 1);
     }
 
     [Fact]

@@ -38,7 +38,11 @@ public class HubTests : Play
     public void Level1RunsWavesThenTheBossThenCompletes()
     {
         Player.Actual_health = 1e6f;
+        Do("player join");
+        var other = Spawn("Player", 0f, 6f);
         WalkIntoReadyZone();
+        Do("player leave");
+        PhotonNetwork.Destroy(other);
         Assert.True(Find("Hub_level1_1") != null && Find("Hub_level1_2") == null);
         Assert.Equal(263f, Host.Objects.Single(g => g.name == "Portal").GetComponent<PortalScript>().x);
         Assert.Equal(new Vector2(-28f, 156f), (Vector2)Find("Player").transform.position);
@@ -78,11 +82,11 @@ public class HubTests : Play
         float x = body.transform.position.x;
         Do("press Space", "press RightArrow", "wait 0.02");
         Assert.Equal(x + 1f, body.transform.position.x, 2);
-        Assert.Equal(0.603f, Find("Mana").GetComponent<Image>().fillAmount, 3);
+        Assert.Equal(0.803f, Find("Mana").GetComponent<Image>().fillAmount, 3);
         Do("wait 0.02");
         Assert.Equal(x + 1.1f, body.transform.position.x, 2);
         Do("release Space", "release RightArrow", "wait 1");
-        Assert.Equal(0.756f, Player.fillmana, 3);
+        Assert.Equal(0.956f, Player.fillmana, 3);
         Player.fillmana = 0.1f;
         x = body.transform.position.x;
         Do("press Space", "press RightArrow", "wait 0.02");
@@ -115,10 +119,11 @@ public class HubTests : Play
     public void LastPlayersDeathRestartsTheSceneWithTheDeadSound()
     {
         var first = Find("Player");
+        var deadSound = first.GetComponent<AudioSource>();
         Player.Actual_health = 10;
         Spawn("BossShot");
         Do("wait 0.04");
-        Assert.True(first.GetComponent<AudioSource>().isPlaying);
+        Assert.True(deadSound.isPlaying);
         Do("wait 0.1");
         Assert.Equal("Hub", Host.SceneName);
         Assert.NotSame(first, Find("Player"));
@@ -130,7 +135,7 @@ public class HubTests : Play
     [Fact]
     public void Level2RoomsBringZombiesChestsBridgeAndThePortalHome()
     {
-        Player.Actual_health = 1e6f;
+        Player.Max_health = Player.Actual_health = 1e6f;
         Teleport(221f, 105f);
         Do("wait 0.04");
         Assert.Equal(2, Count("WombieQuiCour"));
@@ -143,6 +148,7 @@ public class HubTests : Play
         Assert.Equal(4, Count("WombieQuiCour"));
         KillAll("Zombie");
         Assert.Equal(1, Count("Chest"));
+        Assert.Equal(1f, Find("Chest").GetComponent<Animator>().GetFloat("opened"));
         Teleport(221f, 225f);
         Do("wait 0.04");
         Assert.Equal(8, Count("WombieQuiCour"));

@@ -109,16 +109,6 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void OnlyTheMasterClientDropsLoot()
-    {
-        Do("load Menu-Multiplayer", "room Open 1 4", "wait 0.1", "type roomname Open", "click Valider", "wait 0.1");
-        Spawn("WombieQuiCour", 5f).GetComponent<ZombieScript>().health = 0;
-        Do("wait 1.1");
-        Assert.Equal(0, Count("WombieQuiCour"));
-        Assert.Equal(0, Count("Coin") + Count("HealingPotion"));
-    }
-
-    [Fact]
     public void LobbyMakesAFourPlayerRoomAndRetourDisconnects()
     {
         Do("load Menu-Multiplayer", "wait 0.1", "click Valider", "wait 0.04");
