@@ -34,22 +34,22 @@ public class Button_Menu : MonoBehaviour
     }
 
     IEnumerator Scenetrans1(){
-        GameObject end = Instantiate(transAnimEnd);
+        Instantiate(transAnimEnd);
         yield return new WaitForSeconds(1.5f);
         SceneManager.LoadScene("Menu-Option");
     }
     IEnumerator Scenetrans2(){
-        GameObject end =  Instantiate(transAnimEnd);
+        Instantiate(transAnimEnd);
         yield return new WaitForSeconds(1.5f);
         SceneManager.LoadScene("Menu-Multiplayer");
     }
     IEnumerator Scenetrans3(){
-       GameObject end =  Instantiate(transAnimEnd);
+       Instantiate(transAnimEnd);
        yield return new WaitForSeconds(1.5f);
        SceneManager.LoadScene("Menu");
     }
     IEnumerator Scenetrans4(){
-       GameObject end =  Instantiate(transAnimEnd);
+       Instantiate(transAnimEnd);
        yield return new WaitForSeconds(1.5f);
        PhotonNetwork.offlineMode = true;
        PhotonNetwork.CreateRoom("Solo");

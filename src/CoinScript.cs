@@ -40,18 +40,17 @@ public class CoinScript : MonoBehaviour
         {
             GetComponent<CircleCollider2D>().enabled = false;
             follow = true ;
-            PlayerScript playscript = other.GetComponent<PlayerScript>();
-            Player = playscript ; 
+            Player = other.GetComponent<PlayerScript>();
             transform.position
             = Vector2.MoveTowards(
                 transform.position, // the position you want to move
-                playscript.GetComponent<Transform>().position, // the position to move to
+                Player.GetComponent<Transform>().position, // the position to move to
                 2 * Time.deltaTime);// the speed to move at (units per second)
 
-            if(playscript.GetComponent<PhotonView>().isMine){
-                playscript.gold_amount += 20;
+            if(Player.GetComponent<PhotonView>().isMine){
+                Player.gold_amount += 20;
             }
-            playscript.UpdateGold();
+            Player.UpdateGold();
             StartCoroutine("Mort");
         }
     }

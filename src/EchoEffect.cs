@@ -15,7 +15,7 @@ public class EchoEffect : MonoBehaviour
     void Update()
     {
         if (timebtspawn <= 0){
-            GameObject instance = Instantiate(echo , transform.position , Quaternion.identity);
+            Instantiate(echo , transform.position , Quaternion.identity);
             timebtspawn = start;
         }else{
             timebtspawn -= Time.deltaTime;

@@ -36,20 +36,19 @@ public class HealingPotion : MonoBehaviour
 
             follow = true;
             GetComponent<BoxCollider2D>().enabled = false ;
-            PlayerScript script = other.GetComponent<PlayerScript>();
-            player = script;
+            player = other.GetComponent<PlayerScript>();
             transform.position
             = Vector2.MoveTowards(
                 transform.position, // the position you want to move
-                script.GetComponent<Transform>().position, // the position to move to
+                player.GetComponent<Transform>().position, // the position to move to
                 2 * Time.deltaTime);// the speed to move at (units per second)
-            if(script.GetComponent<PhotonView>().isMine){
-                if( script.Actual_health >= script.Max_health - 20){
-                    script.Actual_health = script.Max_health;
+            if(player.GetComponent<PhotonView>().isMine){
+                if( player.Actual_health >= player.Max_health - 20){
+                    player.Actual_health = player.Max_health;
                 }else{
-                    script.Actual_health += 20;
+                    player.Actual_health += 20;
                 }
-                script.Life_bar(script.Max_health , script.Actual_health);
+                player.Life_bar(player.Max_health , player.Actual_health);
             }
             StartCoroutine("Mort");
         }

@@ -84,7 +84,6 @@ public class SquidIA : MonoBehaviour
         {
             PhotonNetwork.Destroy(gameObject);
         }
-        PlayerScript player_Script = target.GetComponent<PlayerScript>();
 
     }
 

@@ -81,7 +81,6 @@ using UnityEngine.UI;
                     weapon_projectille_sound.clip = sound4;
                     fire_rate1 = fire_rate;
                     Vector3 pos = transform.position;
-                    Quaternion rot = transform.rotation;
                     // Eight copies at 45-degree spacing cover the full circle, whatever way the
                     // weapon is aimed.
                     PhotonNetwork.Instantiate(currentweapon.name, pos, Quaternion.Euler(0f, 0f, 0f), 0);

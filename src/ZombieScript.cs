@@ -94,7 +94,6 @@ public class ZombieScript : MonoBehaviour
             {
                 PhotonNetwork.Destroy(gameObject);
             }
-            PlayerScript player = target.GetComponent<PlayerScript>();
 
 
         }

@@ -19,7 +19,7 @@ namespace ExitGames.UtilityScripts
         // Use this for initialization
         void Start()
         {
-            this.scrollRect = (ScrollRect)this.GetComponentInParent<ScrollRect>();
+            this.scrollRect = this.GetComponentInParent<ScrollRect>();
         }
 
 
