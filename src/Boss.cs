@@ -76,8 +76,8 @@ public class Boss : MonoBehaviour
     }
     IEnumerator Phase2(){
         GameObject[] Joueur = GameObject.FindGameObjectsWithTag("Player");
-        foreach (var unity in Joueur){
-            Transform joueurpos = unity.transform;
+        foreach (var joueur in Joueur){
+            Transform joueurpos = joueur.transform;
             PhotonNetwork.Instantiate(SecondaryProjectille.name, joueurpos.position , Quaternion.identity, 0 );
         }
         

@@ -9,7 +9,7 @@ public class Hub : MonoBehaviour
 
     public Text txtReady;
 
-    int i;
+    int playersReady;
   
     public bool level1 = false;
     public bool level2 = false;
@@ -49,7 +49,7 @@ public class Hub : MonoBehaviour
 
         if (InHub == true)
         {
-            txtReady.text = "[" + i + "/" + PhotonNetwork.room.PlayerCount + "]";
+            txtReady.text = "[" + playersReady + "/" + PhotonNetwork.room.PlayerCount + "]";
         }
 
 
@@ -90,11 +90,11 @@ public class Hub : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collider)
     {
-        if (collider.tag == "Player") { i = i + 1; }
+        if (collider.tag == "Player") { playersReady = playersReady + 1; }
         if (InHub == true)
         {
-            txtReady.text = "[" + i + "/" + PhotonNetwork.room.PlayerCount + "]";
-            if (i == PhotonNetwork.room.PlayerCount && PhotonNetwork.isMasterClient)
+            txtReady.text = "[" + playersReady + "/" + PhotonNetwork.room.PlayerCount + "]";
+            if (playersReady == PhotonNetwork.room.PlayerCount && PhotonNetwork.isMasterClient)
             {
                 StartLevel1();
             }
@@ -104,10 +104,10 @@ public class Hub : MonoBehaviour
     }
     void OnTriggerExit2D(Collider2D collider)
     {
-        if (collider.tag == "Player") { i = i - 1; }
+        if (collider.tag == "Player") { playersReady = playersReady - 1; }
         if (InHub == true)
         {
-            txtReady.text = "[" + i + "/" + PhotonNetwork.room.PlayerCount + "]";
+            txtReady.text = "[" + playersReady + "/" + PhotonNetwork.room.PlayerCount + "]";
         }
     }
 
@@ -115,14 +115,14 @@ public class Hub : MonoBehaviour
     {
         if (InHub == true)
         {
-            txtReady.text = "[" + i + "/" + PhotonNetwork.room.PlayerCount + "]";
+            txtReady.text = "[" + playersReady + "/" + PhotonNetwork.room.PlayerCount + "]";
         }
     }
     void OnPhotonPlayerConnected(PhotonPlayer Player) //si un joueur ce connecte on nous envoi k nom de joueur connecter
     {
         if (InHub == true)
         {
-            txtReady.text = "[" + i + "/" + PhotonNetwork.room.PlayerCount + "]";
+            txtReady.text = "[" + playersReady + "/" + PhotonNetwork.room.PlayerCount + "]";
         }
     }
 
@@ -130,7 +130,7 @@ public class Hub : MonoBehaviour
     {
         if (InHub == true)
         {
-            txtReady.text = "[" + i + "/" + PhotonNetwork.room.PlayerCount + "]";
+            txtReady.text = "[" + playersReady + "/" + PhotonNetwork.room.PlayerCount + "]";
         }
     }
 

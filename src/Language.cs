@@ -20,7 +20,7 @@ public class Language : MonoBehaviour
     private TextMeshProUGUI quit_button;
     private Scene scene;
     public int lc;
-    static public Language test
+    static public Language instance
     {
         get; private set;
     }
@@ -36,18 +36,18 @@ public class Language : MonoBehaviour
     
     private void Awake()
     {
-        if (test == null)
+        if (instance == null)
         {
-            test = this;
+            instance = this;
             DontDestroyOnLoad(gameObject);
         }
         else
         {
             Destroy(gameObject);
         }
-        if(test.audio.isPlaying == false)
+        if(instance.audio.isPlaying == false)
         {
-            test.audio.Play();
+            instance.audio.Play();
             Isplaying = true;
         }
         

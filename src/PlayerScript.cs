@@ -312,11 +312,11 @@ public class PlayerScript : MonoBehaviour
     }
 
 
-    public bool StartSalleLevel2(int i,float x1, float x2,float y1, float y2)
+    public bool StartSalleLevel2(int zombies,float x1, float x2,float y1, float y2)
     {
         if (transform.position.x > x1 && transform.position.x < x2 && transform.position.y > y1 && transform.position.y < y2)
         {
-            for (int z = 0; z < i; z++)
+            for (int z = 0; z < zombies; z++)
             {
                 PhotonNetwork.Instantiate("WombieQuiCour", new Vector3((x1+x2)/2, (y1+y2)/2, 0f), Quaternion.identity,0);
             }

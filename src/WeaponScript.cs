@@ -47,9 +47,9 @@ using UnityEngine.UI;
                 // ScreenToWorldPoint needs a depth in front of the camera, so z sets how far from
                 // the camera the cursor point is placed.
                 touchspace.z = 20f;
-                Vector2 weapon_position = cam.ScreenToWorldPoint(touchspace);
+                Vector2 cursor_position = cam.ScreenToWorldPoint(touchspace);
                 //Direction
-                float angle = Mathf.Atan2(weapon_position.y - transform.position.y, weapon_position.x - transform.position.x);
+                float angle = Mathf.Atan2(cursor_position.y - transform.position.y, cursor_position.x - transform.position.x);
                 float rotate = Mathf.Rad2Deg * angle;
                 Vector3 look = new Vector3(0.0417f ,0.1277f, 0f);
                 Vector3 look2 = new Vector3(-0.0417f, 0.1277f, 0f);                            

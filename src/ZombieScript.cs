@@ -32,9 +32,9 @@ public class ZombieScript : MonoBehaviour
     }
     void FixedUpdate()
     {
-        foreach(GameObject players in GameObject.FindGameObjectsWithTag("Player"))
+        foreach(GameObject playerObject in GameObject.FindGameObjectsWithTag("Player"))
         {
-            Transform player = players.GetComponent<Transform>();
+            Transform player = playerObject.GetComponent<Transform>();
             float distance2 = Vector2.Distance(transform.position, player.position);
             // While the current target is alive, a player replaces it only when closer than the
             // target is now. If the target is dead or gone, the player being looked at takes over
