@@ -7,7 +7,7 @@ public class ChestScript : MonoBehaviour
     private Transform transform;
     private float x;
     private float y;
-    private bool oppened;
+    private bool opened;
 
     private PhotonView view;
     private Animator anim;
@@ -28,7 +28,7 @@ public class ChestScript : MonoBehaviour
     }
     void OnTriggerEnter2D(Collider2D other)
     {
-        if(oppened == false){
+        if(opened == false){
             if(other.tag == "Player"){
             
                 GetComponent<BoxCollider2D>().enabled = false;
@@ -37,7 +37,7 @@ public class ChestScript : MonoBehaviour
                 if (PhotonNetwork.isMasterClient) StartCoroutine("SpawnObjectCorotine");
 
                 StartCoroutine("DestroyCorotine");
-                oppened = true;
+                opened = true;
             }
         }
     }

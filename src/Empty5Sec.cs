@@ -27,11 +27,11 @@ public class Empty5Sec : MonoBehaviour
     public void RestartGame(){
     if (PhotonNetwork.isMasterClient == true)
         {           
-            StartCoroutine(ReloaSceneCor());
+            StartCoroutine(ReloadSceneCor());
           }
 
     }   
-        IEnumerator ReloaSceneCor(){
+        IEnumerator ReloadSceneCor(){
             yield return null;
             PhotonNetwork.isMessageQueueRunning = false;
             PhotonNetwork.LoadLevel("Hub");

@@ -28,7 +28,7 @@ public class Hub : MonoBehaviour
     public float currentTime;
 
     public Text timerText;
-    private bool hasSpwan;
+    private bool hasSpawned;
 
     private bool InHub = true;
 
@@ -65,7 +65,7 @@ public class Hub : MonoBehaviour
                 Pont.SetActive(true);
             }
         }
-        if(hasSpwan)
+        if(hasSpawned)
         {
             GameObject[] Boss = GameObject.FindGameObjectsWithTag("BossLv1");
             GameObject[] Zombie = GameObject.FindGameObjectsWithTag("Zombie");
@@ -344,7 +344,7 @@ public class Hub : MonoBehaviour
         if (currentTime <= 0f)
         {
             PhotonNetwork.Instantiate("poulpe", new Vector3(-27f, 195f, 0f), Quaternion.identity, 0);
-            hasSpwan = true;
+            hasSpawned = true;
         }
 
 

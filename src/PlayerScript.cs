@@ -275,14 +275,14 @@ public class PlayerScript : MonoBehaviour
     {
         if (PhotonNetwork.isMasterClient)
         {
-            StartCoroutine(ReloaSceneCor());
+            StartCoroutine(ReloadSceneCor());
             dead_sound.Play();
         }
     }
 
 
 
-    IEnumerator ReloaSceneCor()
+    IEnumerator ReloadSceneCor()
     {
         view.RPC("LoadMyScene", PhotonTargets.Others, SceneManager.GetActiveScene().name);
         yield return null;
@@ -418,14 +418,14 @@ public class PlayerScript : MonoBehaviour
     }
 
     [PunRPC]
-    public void UpdateTime(float currenTime)
+    public void UpdateTime(float currentTime)
     {
         GameObject hub_manager = GameObject.Find("HubManager");
-    hub_manager.GetComponent<Hub>().currentTime = currenTime;
-    string minutess = ((int)hub_manager.GetComponent<Hub>().currentTime / 60).ToString();
-    string secondss = ((int) hub_manager.GetComponent<Hub>().currentTime % 60 ).ToString();
+    hub_manager.GetComponent<Hub>().currentTime = currentTime;
+    string minutes = ((int)hub_manager.GetComponent<Hub>().currentTime / 60).ToString();
+    string seconds = ((int) hub_manager.GetComponent<Hub>().currentTime % 60 ).ToString();
 
-    hub_manager.GetComponent<Hub>().txtReady.text = "Survive\n" + minutess + ":" + secondss;
+    hub_manager.GetComponent<Hub>().txtReady.text = "Survive\n" + minutes + ":" + seconds;
     }
 
     [PunRPC]

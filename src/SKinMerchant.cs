@@ -34,13 +34,13 @@ public class SKinMerchant : MonoBehaviour
         }
     }
 
-    void OnTriggerStay2D(Collider2D colllider)
+    void OnTriggerStay2D(Collider2D collider)
     {
-        if (colllider.tag == "Player" && colllider.gameObject.GetComponent<PlayerScript>().view.isMine)
+        if (collider.tag == "Player" && collider.gameObject.GetComponent<PlayerScript>().view.isMine)
         {
             if (Input.GetKey(KeyCode.E))
             {
-                player = colllider.gameObject;
+                player = collider.gameObject;
                 txtE.SetActive(false);
                 MenuSkin.SetActive(true);
             }
@@ -49,24 +49,24 @@ public class SKinMerchant : MonoBehaviour
         
     }
 
-    void OnTriggerExit2D( Collider2D colllider)
+    void OnTriggerExit2D( Collider2D collider)
     {
-        if (colllider.tag == "Player" && colllider.gameObject.GetComponent<PlayerScript>().view.isMine)
+        if (collider.tag == "Player" && collider.gameObject.GetComponent<PlayerScript>().view.isMine)
         {         
-                player = colllider.gameObject;
+                player = collider.gameObject;
                 txtE.SetActive(false);
                 MenuSkin.SetActive(false);
                 
         }
         
     }
-    void OnTriggerEnter2D( Collider2D colllider)
+    void OnTriggerEnter2D( Collider2D collider)
     {
 
-        if (colllider.tag == "Player" && colllider.gameObject.GetComponent<PlayerScript>().view.isMine)
+        if (collider.tag == "Player" && collider.gameObject.GetComponent<PlayerScript>().view.isMine)
         {
             Debug.Log("xptdr");
-            player = colllider.gameObject;
+            player = collider.gameObject;
             player_animator = player.GetComponent<Animator>();
             txtE.SetActive(true);
         }

@@ -19,10 +19,10 @@ public class TimerRe : MonoBehaviour
      
         currentTime -= 1 * Time.deltaTime;
 
-        string minutess = ((int)currentTime / 60).ToString();
-        string secondss = ((int)currentTime % 60).ToString();
+        string minutes = ((int)currentTime / 60).ToString();
+        string seconds = ((int)currentTime % 60).ToString();
 
-        timerText.text = minutess + ":" + secondss;
+        timerText.text = minutes + ":" + seconds;
 
         if (currentTime <= 0)
         {
